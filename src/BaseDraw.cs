@@ -24,7 +24,7 @@ namespace TorriRen
            // instance unchanged.
            app.Linewith = Linewith;
            app.LineColor = LineColor;
-           app.BodyRect = BodyRect;
+           app.BodyRect = DwgBodyRect;
            app.Center = Center.Clone();
            app.m_scaleX = m_scaleX;
            app.m_scaleY = m_scaleY;
@@ -350,11 +350,12 @@ namespace TorriRen
             {
 
                 pline tmp_pline = new pline();
-                // Field 1 of a pline is its closed flag, and every later field is an "x,y" vertex.
+                // Field 1 of a pline is its closed flag, and every later field but the one after
+                // the last ';' is an "x,y" vertex.
                 int close = int.Parse(commargs[1]);
                 tmp_pline.Close = close;
                 //例:pline;1;100,100;200,200;
-                for (int i = 2; i < commargs.Length; i++)
+                for (int i = 2; i < commargs.Length - 1; i++)
                 {
                     string[] postr = commargs[i].Split(',');
                     PointH tmpPT = new PointH(float.Parse(postr[0])/factor, float.Parse(postr[1])/factor);
@@ -549,9 +550,9 @@ namespace TorriRen
                        string[] postrs = dwgelement.GetAttribute("center").Split(',');
                        PointH tmpPT = new PointH(float.Parse(postrs[0])/factor, float.Parse(postrs[1])/factor);
                        float radus = float.Parse(dwgelement.GetAttribute("radius"))/factor;
-                       // XML arc angles are also left unscaled.
-                       float startangle = float.Parse(dwgelement.GetAttribute("startangle"));
-                       float endangle = float.Parse(dwgelement.GetAttribute("endangle"));
+                       // XML arc angles are in degrees; arc keeps them in radians.
+                       float startangle = float.Parse(dwgelement.GetAttribute("startangle")) * (float)Math.PI / 180;
+                       float endangle = float.Parse(dwgelement.GetAttribute("endangle")) * (float)Math.PI / 180;
                        arc tmpcircle = new arc();
                        tmpcircle.Center = tmpPT;
                        tmpcircle.R = radus;

@@ -1,0 +1,7 @@
+namespace ScenseBase
+{
+    public class Scene
+    {
+        public const float PI = (float)System.Math.PI;
+    }
+}
