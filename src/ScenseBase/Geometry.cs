@@ -57,15 +57,8 @@ namespace ScenseBase
         {
             try
             {
-                using (FileStream fs = File.OpenRead(path))
-                {
-                    int total = 0;
-                    int read;
-                    while (total < buffer.Length && (read = fs.Read(buffer, total, buffer.Length - total)) > 0)
-                    {
-                        total += read;
-                    }
-                }
+                byte[] data = File.ReadAllBytes(path);
+                Array.Copy(data, buffer, Math.Min(data.Length, buffer.Length));
                 return 0;
             }
             catch (Exception)
