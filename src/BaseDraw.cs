@@ -327,7 +327,9 @@ namespace TorriRen
             }
             else
             {
-                m_angle = Scene.PI - m_angle;
+                // A reflection across either axis turns the drawing's rotation the other way, so
+                // the angle in degrees is negated here too.
+                m_angle = -m_angle;
             }
         }
 
@@ -439,8 +441,8 @@ namespace TorriRen
 
             //为了兼容dwg格式文件
             string strdwg = "";
-            // File data is read into a fixed buffer of 7000 bytes and decoded as UTF-8.
-            byte[] bytes = new byte[7000];
+            // File data is read into a buffer the size of the file and decoded as UTF-8.
+            byte[] bytes = new byte[File.Exists(strdwgpath) ? new FileInfo(strdwgpath).Length : 0];
             if (Geometry.get_dwgdata(strdwgpath, bytes) == 0)
             {
                 #region 仅可读dwga

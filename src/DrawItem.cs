@@ -174,6 +174,7 @@ namespace TorriRen
             g.SmoothingMode = SmoothingMode.HighQuality;
 
             g.DrawLine(p, Start, End);
+            p.Dispose();
         }
         public override RectangleF getRect()
         {
@@ -288,6 +289,7 @@ namespace TorriRen
             {
                 g.DrawLine(p, m_points[0], m_points[m_points.Count - 1]);
             }
+            p.Dispose();
         }
         public override RectangleF getRect()
         {
@@ -405,6 +407,7 @@ namespace TorriRen
         {
             Pen p = new Pen(m_linecolor, m_linewith);
             g.DrawEllipse(p, this.getRect());
+            p.Dispose();
         }
         public override RectangleF getRect()
         {
@@ -502,6 +505,7 @@ namespace TorriRen
             float fsBeginAngle = m_startAngle * 180 / (float)3.1415926;
             float fs2 = m_EndAngle * 180 / (float)3.1415926;
             g.DrawArc(p, temprect, fsBeginAngle, fs2 - fsBeginAngle);
+            p.Dispose();
         }
         public override RectangleF getRect()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using ScenseBase;
 using TorriRen;
 using Xunit;
@@ -44,6 +45,10 @@ public class BaseDrawTests
         Assert.Equal(new RectangleF(0, 0, 20, 10), shape.DwgBodyRect);
         Assert.Equal(10f, shape.Center.X);
         Assert.Equal(5f, shape.Center.Y);
+        // A file of more than 7000 bytes keeps its last record.
+        shape = Load(string.Concat(Enumerable.Repeat("line;0,0;200,100|", 500)) + "circle;100,50;50");
+        Assert.Equal(501, shape.Objects.Count);
+        Assert.Equal("circle", shape.Objects[500].Name);
     }
 
     [Fact]
@@ -203,6 +208,7 @@ public class BaseDrawTests
         shape.mirror(new PointH(0, 20), Mirror_Type.OnY);
         AssertPoint(60, 40, l.Start);
         AssertPoint(50, 35, shape.Center);
+        Assert.Equal(0.5, shape.getAngle(), 5);
     }
 
     [Fact]

@@ -1,7 +1,0 @@
-namespace ScenseBase
-{
-    public class Scene
-    {
-        public const float PI = (float)System.Math.PI;
-    }
-}
