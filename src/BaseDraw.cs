@@ -147,17 +147,17 @@ namespace TorriRen
             // The items and the center move by the offset to the new center, and the size changes
             // only through the scale. The offset is returned so callers can apply the same move
             // elsewhere.
-            float fairdisX = center.X - m_center.X;
-            float fairdisY = center.Y - m_center.Y;
+            float disX = center.X - m_center.X;
+            float disY = center.Y - m_center.Y;
 
             //修改中心
-            Center = new PointH(m_center.X + fairdisX, m_center.Y + fairdisY);
+            Center = new PointH(m_center.X + disX, m_center.Y + disY);
 
             foreach (DrawItem obj in m_objes)
             {
-                obj.move(new PointH(fairdisX, fairdisY));
+                obj.move(new PointH(disX, disY));
             }
-            return new PointH(fairdisX, fairdisY);
+            return new PointH(disX, disY);
         }
 
         public void getpoints()
@@ -210,23 +210,23 @@ namespace TorriRen
                 obj.move(disP);
             }
         }
-        public PointH VALLELIA_Move(PointH NetPT, PointH OlePT)
+        public PointH VALLELIA_Move(PointH NewPT, PointH OldPT)
         {
             // The rectangle, the center and the items all shift by the same offset, which is
             // returned.
-            float fairdisX = NetPT.X - OlePT.X;
-            float fairdisY = NetPT.Y - OlePT.Y;
+            float disX = NewPT.X - OldPT.X;
+            float disY = NewPT.Y - OldPT.Y;
 
             //修改位置
-            m_bodyrect.Location = new PointF(m_bodyrect.Location.X + fairdisX, m_bodyrect.Location.Y + fairdisY);
+            m_bodyrect.Location = new PointF(m_bodyrect.Location.X + disX, m_bodyrect.Location.Y + disY);
             //修改中心
-            Center = new PointH(m_center.X + fairdisX, m_center.Y + fairdisY);
+            Center = new PointH(m_center.X + disX, m_center.Y + disY);
 
             foreach (DrawItem obj in m_objes)
             {
-                obj.move(new PointH(fairdisX, fairdisY));
+                obj.move(new PointH(disX, disY));
             }
-            return new PointH(fairdisX, fairdisY);
+            return new PointH(disX, disY);
         }
         /// <summary>
         /// 角度转换
@@ -367,14 +367,14 @@ namespace TorriRen
             }
             else if (commargs[0] == "line")
             {
-                line tmp_pline = new line();
+                line tmp_line = new line();
                 string[] postr = commargs[1].Split(',');
                 string[] postr2 = commargs[2].Split(',');
                 PointH pt0 = new PointH(float.Parse(postr[0]) / factor, float.Parse(postr[1]) / factor);
                 PointH pt1 = new PointH(float.Parse(postr2[0]) / factor, float.Parse(postr2[1]) / factor);
-                tmp_pline.Start = pt0;
-                tmp_pline.End = pt1;
-                tmp_dwg = tmp_pline;
+                tmp_line.Start = pt0;
+                tmp_line.End = pt1;
+                tmp_dwg = tmp_line;
             }
             else if (commargs[0] == "circle")
             {
@@ -397,12 +397,12 @@ namespace TorriRen
                 // Arc start and end angles are taken as they are, with no division by factor.
                 float startangle = float.Parse(commargs[3]);
                 float endangle = float.Parse(commargs[4]);
-                arc tmpcircle = new arc();
-                tmpcircle.Center = tmpPT;
-                tmpcircle.R = radus;
-                tmpcircle.StartAngle = startangle;
-                tmpcircle.EndAngle = endangle;
-                tmp_dwg = tmpcircle;
+                arc tmparc = new arc();
+                tmparc.Center = tmpPT;
+                tmparc.R = radus;
+                tmparc.StartAngle = startangle;
+                tmparc.EndAngle = endangle;
+                tmp_dwg = tmparc;
 
             }
             if (tmp_dwg !=null)
@@ -518,7 +518,7 @@ namespace TorriRen
                    }
                    else if ("line" == typestr)
                    {
-                       line tmp_pline = new line();
+                       line tmp_line = new line();
 
                        XmlNodeList vertexList = dwgelement.SelectNodes("vertex");
                        //例:pline;1;100,100;200,200;
@@ -527,9 +527,9 @@ namespace TorriRen
                        string[] postrXY1 = ((XmlElement)vertexList[1]).GetAttribute("pos").Split(',');
                        PointH pt0 = new PointH(float.Parse(postrXY0[0]) / factor, float.Parse(postrXY0[1]) / factor);
                        PointH pt1 = new PointH(float.Parse(postrXY1[0]) / factor, float.Parse(postrXY1[1]) / factor);
-                       tmp_pline.Start = pt0;
-                       tmp_pline.End = pt1;
-                       tmp_dwg = tmp_pline;
+                       tmp_line.Start = pt0;
+                       tmp_line.End = pt1;
+                       tmp_dwg = tmp_line;
                    }
                    else if (typestr == "circle")
                    {
@@ -555,12 +555,12 @@ namespace TorriRen
                        // XML arc angles are in degrees; arc keeps them in radians.
                        float startangle = float.Parse(dwgelement.GetAttribute("startangle")) * (float)Math.PI / 180;
                        float endangle = float.Parse(dwgelement.GetAttribute("endangle")) * (float)Math.PI / 180;
-                       arc tmpcircle = new arc();
-                       tmpcircle.Center = tmpPT;
-                       tmpcircle.R = radus;
-                       tmpcircle.StartAngle = startangle;
-                       tmpcircle.EndAngle = endangle;
-                       tmp_dwg = tmpcircle;
+                       arc tmparc = new arc();
+                       tmparc.Center = tmpPT;
+                       tmparc.R = radus;
+                       tmparc.StartAngle = startangle;
+                       tmparc.EndAngle = endangle;
+                       tmp_dwg = tmparc;
                    }
                    if (tmp_dwg != null)
                    {

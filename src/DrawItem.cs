@@ -74,16 +74,15 @@ namespace TorriRen
 
         }
         /// <summary>
-        /// Returns the bounding box of the points. Despite their names, fsmaxx and fsmaxy end up
-        /// holding the smallest X and Y, and fsminx and fsminy the largest. An empty list gives an
-        /// empty rectangle at the origin.
+        /// Returns the bounding box of the points. An empty list gives an empty rectangle at the
+        /// origin.
         /// </summary>
         public static RectangleF check(List<ScenseBase.PointH> inpoints)
         {
-            float fsmaxx = 0.0f;
             float fsminx = 0.0f;
-            float fsmaxy = 0.0f;
+            float fsmaxx = 0.0f;
             float fsminy = 0.0f;
+            float fsmaxy = 0.0f;
             bool bfirst = true;
             foreach (var temp in inpoints)
             {
@@ -91,33 +90,33 @@ namespace TorriRen
                 // part in the comparison.
                 if (bfirst)
                 {
-                    fsmaxx = temp.X;
                     fsminx = temp.X;
-                    fsmaxy = temp.Y;
+                    fsmaxx = temp.X;
                     fsminy = temp.Y;
+                    fsmaxy = temp.Y;
                     bfirst = false;
                     continue;
                 }
-                if (fsmaxx > temp.X)
-                {
-                    fsmaxx = temp.X;
-                }
-                if (fsminx < temp.X)
+                if (fsminx > temp.X)
                 {
                     fsminx = temp.X;
                 }
-                if (fsmaxy > temp.Y)
+                if (fsmaxx < temp.X)
                 {
-                    fsmaxy = temp.Y;
+                    fsmaxx = temp.X;
                 }
-                if (fsminy < temp.Y)
+                if (fsminy > temp.Y)
                 {
                     fsminy = temp.Y;
                 }
+                if (fsmaxy < temp.Y)
+                {
+                    fsmaxy = temp.Y;
+                }
             }
-            RectangleF temprect = new RectangleF(fsmaxx,
-                                                     fsmaxy,
-                                                     fsminx - fsmaxx, fsminy - fsmaxy);
+            RectangleF temprect = new RectangleF(fsminx,
+                                                     fsminy,
+                                                     fsmaxx - fsminx, fsmaxy - fsminy);
 
             return temprect;
         }
@@ -503,8 +502,8 @@ namespace TorriRen
             // not an end angle. For example, a start of 0 and an end of 1.5708 give a sweep of
             // about 90.
             float fsBeginAngle = m_startAngle * 180 / (float)3.1415926;
-            float fs2 = m_EndAngle * 180 / (float)3.1415926;
-            g.DrawArc(p, temprect, fsBeginAngle, fs2 - fsBeginAngle);
+            float fsEndAngle = m_EndAngle * 180 / (float)3.1415926;
+            g.DrawArc(p, temprect, fsBeginAngle, fsEndAngle - fsBeginAngle);
             p.Dispose();
         }
         public override RectangleF getRect()
