@@ -287,8 +287,7 @@ namespace TorriRen
         }
         public void setAngle(float angle)
         {
-            angle =  angle* 180 / (float)Math.PI;
-            m_angle = angle;
+            m_angle = angle * 180 / (float)Math.PI;
         }
         /// <summary>
         /// 缩放
@@ -339,8 +338,7 @@ namespace TorriRen
        /// </summary>
        void genCommand(string strcommand)
         {
-            string command = strcommand;
-            string[] commargs = command.Split(';');
+            string[] commargs = strcommand.Split(';');
             if (commargs == null)
             {
                 return;
@@ -447,8 +445,7 @@ namespace TorriRen
             {
                 #region 仅可读dwga
                 //解决乱码问题,能读取汉字，cad a格式的文件
-                Encoding code = Encoding.UTF8;
-                strdwg = code.GetString(bytes);
+                strdwg = Encoding.UTF8.GetString(bytes);
                 #endregion gdwga
                 // Records are separated by '|'. Empty records, such as the one after a trailing
                 // separator, are skipped.

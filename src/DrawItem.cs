@@ -307,9 +307,7 @@ namespace TorriRen
         {
             for (int i = 0; i < m_points.Count; i++)
             {
-                var temp = m_points[i];
-                temp = Geometry.Translate(cur, temp);
-                m_points[i] = temp;
+                m_points[i] = Geometry.Translate(cur, m_points[i]);
 
             }
         }
@@ -317,9 +315,7 @@ namespace TorriRen
         {
             for (int i = 0; i < m_points.Count; i++)
             {
-                var temp = m_points[i];
-                temp = Geometry.Angle(center, angle, temp);
-                m_points[i] = temp;
+                m_points[i] = Geometry.Angle(center, angle, m_points[i]);
 
             }
 
@@ -328,9 +324,7 @@ namespace TorriRen
         {
             for (int i = 0; i < m_points.Count; i++)
             {
-                var temp = m_points[i];
-                temp = Geometry.Scale(center, fscale, temp);
-                m_points[i] = temp;
+                m_points[i] = Geometry.Scale(center, fscale, m_points[i]);
 
             }
         }
@@ -501,8 +495,8 @@ namespace TorriRen
             // StartAngle and EndAngle are radians, but Graphics.DrawArc wants degrees and a sweep,
             // not an end angle. For example, a start of 0 and an end of 1.5708 give a sweep of
             // about 90.
-            float fsBeginAngle = m_startAngle * 180 / (float)3.1415926;
-            float fsEndAngle = m_EndAngle * 180 / (float)3.1415926;
+            float fsBeginAngle = m_startAngle * 180 / (float)Math.PI;
+            float fsEndAngle = m_EndAngle * 180 / (float)Math.PI;
             g.DrawArc(p, temprect, fsBeginAngle, fsEndAngle - fsBeginAngle);
             p.Dispose();
         }
@@ -518,8 +512,8 @@ namespace TorriRen
             // fsy takes the larger Y, and the rectangle's top is then fsy minus the height, which
             // is the smaller Y. The box spans only the two end points, not the bulge of the curve.
             float fsy = startpt.Y > endpt.Y ? startpt.Y : endpt.Y;
-            float fswidth = (float)Math.Abs(startpt.X - endpt.X);
-            float fsheight = (float)Math.Abs(startpt.Y - endpt.Y);
+            float fswidth = Math.Abs(startpt.X - endpt.X);
+            float fsheight = Math.Abs(startpt.Y - endpt.Y);
             RectangleF rtemp = new RectangleF(fsx, fsy-fsheight, fswidth, fsheight);
             return rtemp;
         }
@@ -578,8 +572,8 @@ namespace TorriRen
                 // A reflection across a vertical line through center maps direction a to pi - a.
                 // For example, 0.5 becomes about 2.64. The stored points are reflected in place as
                 // well, so angles and points stay consistent.
-                m_startAngle = (float)3.1415926 - m_startAngle;
-                m_EndAngle = (float)3.1415926 - m_EndAngle;
+                m_startAngle = (float)Math.PI - m_startAngle;
+                m_EndAngle = (float)Math.PI - m_EndAngle;
             }
             else
             {
