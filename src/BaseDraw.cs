@@ -320,16 +320,9 @@ namespace TorriRen
             m_bodyrect.X = m_center.X - BodyRect.Width / 2;
             m_bodyrect.Y = m_center.Y - BodyRect.Height / 2;
             //中心垂直翻转，
-            if (mirrortype == default(Mirror_Type))
-            {
-                m_angle = -m_angle ;
-            }
-            else
-            {
-                // A reflection across either axis turns the drawing's rotation the other way, so
-                // the angle in degrees is negated here too.
-                m_angle = -m_angle;
-            }
+            // A reflection across either axis turns the drawing's rotation the other way, so the
+            // angle in degrees is negated for both mirror types.
+            m_angle = -m_angle;
         }
 
        /// <summary>
