@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Xml.Linq;
-using System.Windows.Forms;
 using ScenseBase;
 using System.Drawing;
 using System.Drawing.Drawing2D;
